@@ -1,0 +1,235 @@
+using JalnoLia.Proveedores;
+using JalnoLia.Utils;
+using JalnoLia.Utils.Exepciones;
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using System.Text;
+
+namespace JalnoLia
+{
+    [ClassInterface(ClassInterfaceType.None)]
+    public class ActiveXRuntImpl : ActiveXRunt, IObjectSafety
+    {
+        private Proveedor proveedor;
+
+        private String exepcion = "";
+
+        private const int INTERFACESAFE_FOR_UNTRUSTED_CALLER = 0x00000001;
+        private const int INTERFACESAFE_FOR_UNTRUSTED_DATA = 0x00000002;
+        private const int S_OK = 0;
+                
+        public ActiveXRuntImpl()
+        {
+            try
+            {
+                //Nuevo metodo: proveedor seleccionado a partir del id propuesto en el archivo https-config.xml
+                int IDPROPUESTO = System.Convert.ToInt32(CertificadoUtils.obtnerIdProveedor());
+
+                List<Proveedor> listaProveedores = new List<Proveedor>();
+                switch (IDPROPUESTO)
+                {
+                    case 1:
+                        try
+                        {
+                            ProveedorIdentica identica = new ProveedorIdentica();
+                            if (identica.ValidarDispositivo())
+                            {
+                                listaProveedores.Add(identica);
+                                this.proveedor = identica;
+                                break;
+                            }
+                        }
+                        catch (Exception e) { }
+                        break;
+                    case 2:
+                        try
+                        {
+                            ProveedorHomini homini = new ProveedorHomini();
+                            if (homini.ValidarDispositivo())
+                            {
+                                listaProveedores.Add(homini);
+                                this.proveedor = homini;
+                                break;
+                            }
+                        }
+                        catch (Exception e) { }
+                        break;
+                    case 3:
+                        try
+                        {
+                            ProveedorIndeevo indeevo = new ProveedorIndeevo();
+                            if (indeevo.ValidarDispositivo())
+                            {
+                                listaProveedores.Add(indeevo);
+                                this.proveedor = indeevo;
+                                break;
+                            }
+                        }
+                        catch (Exception e) { }
+                        break;
+                    case 4:
+                        try
+                        {
+                            ProveedorKeystone keystone = new ProveedorKeystone();
+                            if (keystone.ValidarDispositivo())
+                            {
+                                listaProveedores.Add(keystone);
+                                this.proveedor = keystone;
+                                break;
+                            }
+                        }
+                        catch (Exception e) { }
+                        break;
+                }
+            }
+            catch (Exception e)
+            {
+                this.exepcion = e.Message;
+            }
+
+        }
+
+        public String Enrolar(String trama)
+        {
+            try
+            {
+                String tramaDecode = ConvertUtils.decodeBase64(trama);
+                EstructuraEnrolamiento datosOriginales = JalnoLiaUtils.validarTramaEnrolamiento(tramaDecode);
+                ClientLlaveRUNTRest client = new ClientLlaveRUNTRest();
+                LlaveRUNTResponse respuestaLLaveAES = client.obtenerLlaveAES(datosOriginales.tokenRunt);
+
+                if (!ReferenceEquals(datosOriginales, null))
+                {
+                    try
+                    {
+                        string respuestaEnrolamiento = JalnoLiaUtils.construirRespuestaEnrolamiento(this.proveedor, datosOriginales, respuestaLLaveAES);
+                        return respuestaEnrolamiento;
+                    }
+                    catch (JalnoLiaException are)
+                    {
+                        string mensajeExepcion = are.Message;
+                        this.exepcion = mensajeExepcion;
+                        return mensajeExepcion;
+                    }
+                }
+                else
+                {
+                    string mensajeTramaNovalida = MensajesError.TRAMA_NO_VALIDA;
+                    return mensajeTramaNovalida;
+                }
+            }
+            catch(Exception e)
+            {
+                this.exepcion = e.Message;
+                return this.exepcion;
+            }
+        }
+
+        public String Autenticar_Ciudadano(String tokenRunt)
+        {
+            try
+            {
+                ClientLlaveRUNTRest client = new ClientLlaveRUNTRest();
+                LlaveRUNTResponse respuestaLLaveAES = client.obtenerLlaveAES(tokenRunt);
+
+                if (JalnoLiaUtils.validarRespuestaLlaveRUNT(respuestaLLaveAES))
+                {
+                    try
+                    {
+                        string respuestaAutentiacion = JalnoLiaUtils.construirRespuestaAutenticacion(this.proveedor, respuestaLLaveAES);
+                        return respuestaAutentiacion;
+                    }
+                    catch (JalnoLiaException are)
+                    {
+                        string mensajeExepcion = are.Message;
+                        this.exepcion = mensajeExepcion;
+                        return mensajeExepcion;
+                    }
+                }
+                else
+                {
+                    string mensajeTramaNovalida = MensajesError.TRAMA_NO_VALIDA;
+                    return mensajeTramaNovalida;
+                }
+            }
+            catch (Exception e)
+            {
+                this.exepcion = e.Message;
+                return this.exepcion;
+            }
+        }
+
+        #region Public Properties
+
+        public String Exepcion
+        {
+            get { return exepcion; }
+
+        }
+
+        #endregion Public Properties
+
+        /////////////////////////////////////////////////////////////////////
+
+        //Creo los metodos para implementar la interface  
+        //IObjectSafety -> obejetive safety
+
+        public int GetInterfaceSafetyOptions(ref Guid riid,
+                             out int pdwSupportedOptions, out int pdwEnabledOptions)
+        {
+
+            int Rslt = S_OK;
+
+            //setup the options that we support
+            pdwSupportedOptions = INTERFACESAFE_FOR_UNTRUSTED_CALLER | INTERFACESAFE_FOR_UNTRUSTED_DATA;
+
+            //setup the options that are set
+            pdwEnabledOptions = INTERFACESAFE_FOR_UNTRUSTED_CALLER | INTERFACESAFE_FOR_UNTRUSTED_DATA;
+
+            return Rslt;
+
+        }
+
+        //sets the safety options for the class
+        // For IE to consider this object SAFE it must be implement
+        // the IObjectSafety reference and IE must enable the ActiveX controls
+        // the script queries to see if the IObjectSafety interface is implemented
+        // this is done in the renerated code.
+        public int SetInterfaceSafetyOptions(ref Guid riid, int dwOptionSetMask, int dwEnabledOptions)
+        {
+            int Rslt = S_OK;
+
+            return Rslt;
+        }
+
+
+
+        //To allow certain X-box control - blessed for internet disallowed for Intranet.
+        [System.Runtime.InteropServices.ComRegisterFunction]
+        public static void RegisterClass(string key)
+        {
+            StringBuilder skey = new StringBuilder(key);
+            skey.Replace(@"HKEY_CLASSES_ROOT\", "");
+            Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(skey.ToString(), true);
+            Microsoft.Win32.RegistryKey ctrl = rk.CreateSubKey("Control");
+            ctrl.Close();
+            Microsoft.Win32.RegistryKey inprocServer32 = rk.OpenSubKey("InprocServer32", true);
+            inprocServer32.SetValue("CodeBase", System.Reflection.Assembly.GetExecutingAssembly().CodeBase);
+            inprocServer32.Close();
+            rk.Close();
+        }
+        [System.Runtime.InteropServices.ComUnregisterFunction]
+        public static void UnregisterClass(string key)
+        {
+            StringBuilder skey = new StringBuilder(key);
+            skey.Replace(@"HKEY_CLASSES_ROOT\", "");
+            Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(skey.ToString(), true);
+            rk.DeleteSubKey("Control", false);
+            Microsoft.Win32.RegistryKey inprocServer32 = rk.OpenSubKey("InprocServer32", true);
+            rk.DeleteSubKey("CodeBase", false);
+            rk.Close();
+        }
+
+    }
+}

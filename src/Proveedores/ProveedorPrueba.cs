@@ -1,0 +1,81 @@
+using JalnoLia.Proveedores;
+
+namespace JalnoLia.Proveedores
+{
+    /// <summary>
+    /// Test provider that touches no device: each call fills the captured fields with fixed sample
+    /// values so the enrolment and authentication flow can run end to end.
+    /// </summary>
+    public class ProveedorPrueba : Proveedor
+    {
+        public ProveedorPrueba()
+        {
+        }
+
+        /// <summary>
+        /// The incoming frame is ignored; the same sample response comes back whatever is passed
+        /// in.
+        /// </summary>
+        public override string Enrolar(string trama)
+        {
+             string rtaProveedor = @"";
+             // The second character of this response is what validarRespuestaCancelada reads; it
+             // must stay something other than "0" or every test enrolment is treated as cancelled.
+             rtaProveedor ="<1><10000000001><Juan><Carlos><Perez><Gomez><1988/11/19><M><A+>" + "<1><7><2011/10/25>" +
+                          "<SERIALA23275A8F782F11E5DED72E9A51309A3>" +
+                          "<28F733E856B815D7395FBBF2BC548FBF7EF38B5>" +
+                          "<28F733E856B815D7395FBBF2BC548FBF7EF38B5>" +
+                          "<F99B508A23275A8F782F11E5DED72E9A51309A3><>" +
+                          "<28F733E856B815D7395FBBF2BC548FBF7EF38B5>" +
+                          "<28F733E856B815D7395FBBF2BC548FBF7EF38B5>" +
+                          "<189F883E546CD15C3FC83EFD3F95EDC7342>" +
+                          "<5CFD5857B98AFF72EE7F9DCE27670342FB2CD5A>";
+             // Every captured field is overwritten on each call so that nothing left over from an
+             // earlier operation leaks into the frame built afterwards.
+             this._Huella1 = "4QAGSgLW8AVcA36YBPEDl5wFFAO7GAarA9TgBHwEAiAFjgQmBAbZBCZcB48EY9QF+QRthAZuBR9cBFMFQqQIDgVmVAbZBbLcBaMF4MAGAwXg0AfhBeBcB10GA1gEUwZkGAgoBodgBVwGtZQGDQa13AW8BsRoBG0G2ZgGAwbZ0AbOBvJcB0MG8mAG2QcL5AZuBxZYBjEHL1wGxAc5YAT7B10EBVwHXXgHIAddaARJB6QgBUIHs4wF+QezbAe9CAR0BbwIKAAHIAhBeASgCGUYBdYIiHwGkQiTgAX5CNqEBRQJVITwAATDAy0cBR8DN6AHUwNBfAUKA6IgBxYD6ewEkAQCqAXgBBycBkAEPwgGzgRJeAf6BJDkBIYE56wFowTnIAboBUJwBaMFfywHFgV/ZAaRBbIIB2cGZGAFjgZ9rAaRBn0kB2cGznAHUwb8gAUKBwssCFYHL2QESQdTJAfHB11wBX8HdigGHQekJAZuB6QgBPsHsyQFxge9IAVRB/ogB0MIBIQISwgedAarCCgQBkAIMhwF1ghBGAR8CFYcBMMIohQFdQjQEAePCNCABwsI2gQGSgkMiATNCRcIBeAJIQwGSgk6CAVcCaUIBfkJvgQGkQn7CAA=4QAGSgLW8AVcA36YBPEDl5wFFAO7GAarA9TgBHwEAiAFjgQmBAbZBCZcB48EY9QF+QRthAZuBR9cBFMFQqQIDgVmVAbZBbLcBaMF4MAGAwXg0AfhBeBcB10GA1gEUwZkGAgoBodgBVwGtZQGDQa13AW8BsRoBG0G2ZgGAwbZ0AbOBvJcB0MG8mAG2QcL5AZuBxZYBjEHL1wGxAc5YAT7B10EBVwHXXgHIAddaARJB6QgBUIHs4wF+QezbAe9CAR0BbwIKAAHIAhBeASgCGUYBdYIiHwGkQiTgAX5CNqEBRQJVITwAATDAy0cBR8DN6AHUwNBfAUKA6IgBxYD6ewEkAQCqAXgBBycBkAEPwgGzgRJeAf6BJDkBIYE56wFowTnIAboBUJwBaMFfywHFgV/ZAaRBbIIB2cGZGAFjgZ9rAaRBn0kB2cGznAHUwb8gAUKBwssCFYHL2QESQdTJAfHB11wBX8HdigGHQekJAZuB6QgBPsHsyQFxge9IAVRB/ogB0MIBIQISwgedAarCCgQBkAIMhwF1ghBGAR8CFYcBMMIohQFdQjQEAePCNCABwsI2gQGSgkMiATNCRcIBeAJIQwGSgk6CAVcCaUIBfkJvgQGkQn7CAA=";
+             this._Huella2 = "4QAGSgLW8AVcA36YBPEDl5wFFAO7GAarA9TgBHwEAiAFjgQmBAbZBCZcB48EY9QF+QRthAZuBR9cBFMFQqQIDgVmVAbZBbLcBaMF4MAGAwXg0AfhBeBcB10GA1gEUwZkGAgoBodgBVwGtZQGDQa13AW8BsRoBG0G2ZgGAwbZ0AbOBvJcB0MG8mAG2QcL5AZuBxZYBjEHL1wGxAc5YAT7B10EBVwHXXgHIAddaARJB6QgBUIHs4wF+QezbAe9CAR0BbwIKAAHIAhBeASgCGUYBdYIiHwGkQiTgAX5CNqEBRQJVITwAATDAy0cBR8DN6AHUwNBfAUKA6IgBxYD6ewEkAQCqAXgBBycBkAEPwgGzgRJeAf6BJDkBIYE56wFowTnIAboBUJwBaMFfywHFgV/ZAaRBbIIB2cGZGAFjgZ9rAaRBn0kB2cGznAHUwb8gAUKBwssCFYHL2QESQdTJAfHB11wBX8HdigGHQekJAZuB6QgBPsHsyQFxge9IAVRB/ogB0MIBIQISwgedAarCCgQBkAIMhwF1ghBGAR8CFYcBMMIohQFdQjQEAePCNCABwsI2gQGSgkMiATNCRcIBeAJIQwGSgk6CAVcCaUIBfkJvgQGkQn7CAA=4QAGSgLW8AVcA36YBPEDl5wFFAO7GAarA9TgBHwEAiAFjgQmBAbZBCZcB48EY9QF+QRthAZuBR9cBFMFQqQIDgVmVAbZBbLcBaMF4MAGAwXg0AfhBeBcB10GA1gEUwZkGAgoBodgBVwGtZQGDQa13AW8BsRoBG0G2ZgGAwbZ0AbOBvJcB0MG8mAG2QcL5AZuBxZYBjEHL1wGxAc5YAT7B10EBVwHXXgHIAddaARJB6QgBUIHs4wF+QezbAe9CAR0BbwIKAAHIAhBeASgCGUYBdYIiHwGkQiTgAX5CNqEBRQJVITwAATDAy0cBR8DN6AHUwNBfAUKA6IgBxYD6ewEkAQCqAXgBBycBkAEPwgGzgRJeAf6BJDkBIYE56wFowTnIAboBUJwBaMFfywHFgV/ZAaRBbIIB2cGZGAFjgZ9rAaRBn0kB2cGznAHUwb8gAUKBwssCFYHL2QESQdTJAfHB11wBX8HdigGHQekJAZuB6QgBPsHsyQFxge9IAVRB/ogB0MIBIQISwgedAarCCgQBkAIMhwF1ghBGAR8CFYcBMMIohQFdQjQEAePCNCABwsI2gQGSgkMiATNCRcIBeAJIQwGSgk6CAVcCaUIBfkJvgQGkQn7CAA=";
+             this._Template = "4QAGSgLW8AVcA36YBPEDl5wFFAO7GAarA9TgBHwEAiAFjgQmBAbZBCZcB48EY9QF+QRthAZuBR9cBFMFQqQIDgVmVAbZBbLcBaMF4MAGAwXg0AfhBeBcB10GA1gEUwZkGAgoBodgBVwGtZQGDQa13AW8BsRoBG0G2ZgGAwbZ0AbOBvJcB0MG8mAG2QcL5AZuBxZYBjEHL1wGxAc5YAT7B10EBVwHXXgHIAddaARJB6QgBUIHs4wF+QezbAe9CAR0BbwIKAAHIAhBeASgCGUYBdYIiHwGkQiTgAX5CNqEBRQJVITwAATDAy0cBR8DN6AHUwNBfAUKA6IgBxYD6ewEkAQCqAXgBBycBkAEPwgGzgRJeAf6BJDkBIYE56wFowTnIAboBUJwBaMFfywHFgV/ZAaRBbIIB2cGZGAFjgZ9rAaRBn0kB2cGznAHUwb8gAUKBwssCFYHL2QESQdTJAfHB11wBX8HdigGHQekJAZuB6QgBPsHsyQFxge9IAVRB/ogB0MIBIQISwgedAarCCgQBkAIMhwF1ghBGAR8CFYcBMMIohQFdQjQEAePCNCABwsI2gQGSgkMiATNCRcIBeAJIQwGSgk6CAVcCaUIBfkJvgQGkQn7CAA=";
+             // An empty photo is passed through as is; the frame builder receives an empty string,
+             // not null.
+             this._FOTO = "";
+             this._FIRMA = "4QAGSgLW8AVcA36YBPEDl5wFFAO7GAarA9TgBHwEAiAFjgQmBAbZBCZcB48EY9QF+QRthAZuBR9cBFMFQqQIDgVmVAbZBbLcBaMF4MAGAwXg0AfhBeBcB10GA1gEUwZkGAgoBodgBVwGtZQGDQa13AW8BsRoBG0G2ZgGAwbZ0AbOBvJcB0MG8mAG2QcL5AZuBxZYBjEHL1wGxAc5YAT7B10EBVwHXXgHIAddaARJB6QgBUIHs4wF+QezbAe9CAR0BbwIKAAHIAhBeASgCGUYBdYIiHwGkQiTgAX5CNqEBRQJVITwAATDAy0cBR8DN6AHUwNBfAUKA6IgBxYD6ewEkAQCqAXgBBycBkAEPwgGzgRJeAf6BJDkBIYE56wFowTnIAboBUJwBaMFfywHFgV/ZAaRBbIIB2cGZGAFjgZ9rAaRBn0kB2cGznAHUwb8gAUKBwssCFYHL2QESQdTJAfHB11wBX8HdigGHQekJAZuB6QgBPsHsyQFxge9IAVRB/ogB0MIBIQISwgedAarCCgQBkAIMhwF1ghBGAR8CFYcBMMIohQFdQjQEAePCNCABwsI2gQGSgkMiATNCRcIBeAJIQwGSgk6CAVcCaUIBfkJvgQGkQn7CAA=4QAGSgLW8AVcA36YBPEDl5wFFAO7GAarA9TgBHwEAiAFjgQmBAbZBCZcB48EY9QF+QRthAZuBR9cBFMFQqQIDgVmVAbZBbLcBaMF4MAGAwXg0AfhBeBcB10GA1gEUwZkGAgoBodgBVwGtZQGDQa13AW8BsRoBG0G2ZgGAwbZ0AbOBvJcB0MG8mAG2QcL5AZuBxZYBjEHL1wGxAc5YAT7B10EBVwHXXgHIAddaARJB6QgBUIHs4wF+QezbAe9CAR0BbwIKAAHIAhBeASgCGUYBdYIiHwGkQiTgAX5CNqEBRQJVITwAATDAy0cBR8DN6AHUwNBfAUKA6IgBxYD6ewEkAQCqAXgBBycBkAEPwgGzgRJeAf6BJDkBIYE56wFowTnIAboBUJwBaMFfywHFgV/ZAaRBbIIB2cGZGAFjgZ9rAaRBn0kB2cGznAHUwb8gAUKBwssCFYHL2QESQdTJAfHB11wBX8HdigGHQekJAZuB6QgBPsHsyQFxge9IAVRB/ogB0MIBIQISwgedAarCCgQBkAIMhwF1ghBGAR8CFYcBMMIohQFdQjQEAePCNCABwsI2gQGSgkMiATNCRcIBeAJIQwGSgk6CAVcCaUIBfkJvgQGkQn7CAA=";
+             this._BC2D = @"4QAGSgLW8AVcA36YBPEDl5wFFAO7GAarA9TgBHwEAiAFjgQmBAbZBCZcB48EY9QF+QRthAZuBR9cBFMFQqQIDgVmVAbZBbLcBaMF4MAGAwXg0AfhBeBcB10GA1gEUwZkGAgoBodgBVwGtZQGDQa13AW8BsRoBG0G2ZgGAwbZ0AbOBvJcB0MG8mAG2QcL5AZuBxZYBjEHL1wGxAc5YAT7B10EBVwHXXgHIAddaARJB6QgBUIHs4wF+QezbAe9CAR0BbwIKAAHIAhBeASgCGUYBdYIiHwGkQiTgAX5CNqEBRQJVITwAATDAy0cBR8DN6AHUwNBfAUKA6IgBxYD6ewEkAQCqAXgBBycBkAEPwgGzgRJeAf6BJDkBIYE56wFowTnIAboBUJwBaMFfywHFgV/ZAaRBbIIB2cGZGAFjgZ9rAaRBn0kB2cGznAHUwb8gAUKBwssCFYHL2QESQdTJAfHB11wBX8HdigGHQekJAZuB6QgBPsHsyQFxge9IAVRB/ogB0MIBIQISwgedAarCCgQBkAIMhwF1ghBGAR8CFYcBMMIohQFdQjQEAePCNCABwsI2gQGSgkMiATNCRcIBeAJIQwGSgk6CAVcCaUIBfkJvgQGkQn7CAA=4QAGSgLW8AVcA36YBPEDl5wFFAO7GAarA9TgBHwEAiAFjgQmBAbZBCZcB48EY9QF+QRthAZuBR9cBFMFQqQIDgVmVAbZBbLcBaMF4MAGAwXg0AfhBeBcB10GA1gEUwZkGAgoBodgBVwGtZQGDQa13AW8BsRoBG0G2ZgGAwbZ0AbOBvJcB0MG8mAG2QcL5AZuBxZYBjEHL1wGxAc5YAT7B10EBVwHXXgHIAddaARJB6QgBUIHs4wF+QezbAe9CAR0BbwIKAAHIAhBeASgCGUYBdYIiHwGkQiTgAX5CNqEBRQJVITwAATDAy0cBR8DN6AHUwNBfAUKA6IgBxYD6ewEkAQCqAXgBBycBkAEPwgGzgRJeAf6BJDkBIYE56wFowTnIAboBUJwBaMFfywHFgV/ZAaRBbIIB2cGZGAFjgZ9rAaRBn0kB2cGznAHUwb8gAUKBwssCFYHL2QESQdTJAfHB11wBX8HdigGHQekJAZuB6QgBPsHsyQFxge9IAVRB/ogB0MIBIQISwgedAarCCgQBkAIMhwF1ghBGAR8CFYcBMMIohQFdQjQEAePCNCABwsI2gQGSgkMiATNCRcIBeAJIQwGSgk6CAVcCaUIBfkJvgQGkQn7CAA=";
+             // The same fixed value appears inside the response text, so both read the same hash.
+             this._HASHDLL = "189F883E546CD15C3FC83EFD3F95EDC7342";
+             return rtaProveedor;
+        }
+
+        /// <summary>
+        /// Same second-character rule as enrolment: it must not be "0" here either.
+        /// </summary>
+        public override string Autenticar_Ciudadano()
+        {
+             string rtaProveedor = @"";
+             rtaProveedor = "<1><1><7><2011/10/21>"+
+                            "<SERIALA23275A8F782F11E5DED72E9A51309A3>" +
+                            "<F99B508A23275A8F782F11E5DED72E9A51309A3>" +
+                            "<189F883E546CD15C3FC83EFD3F95EDC7342>"+
+                            "<1C6CAC454ADB4653EB63371436F58393105B63>";
+             // Fingerprints, photo, signature and barcode are cleared because authentication only
+             // sends the template and the hash; stale enrolment values would otherwise stay on the
+             // provider.
+             this._Huella1 = "";
+             this._Huella2 = "";
+             this._Template = "4QAGSgLW8AVcA36YBPEDl5wFFAO7GAarA9TgBHwEAiAFjgQmBAbZBCZcB48EY9QF+QRthAZuBR9cBFMFQqQIDgVmVAbZBbLcBaMF4MAGAwXg0AfhBeBcB10GA1gEUwZkGAgoBodgBVwGtZQGDQa13AW8BsRoBG0G2ZgGAwbZ0AbOBvJcB0MG8mAG2QcL5AZuBxZYBjEHL1wGxAc5YAT7B10EBVwHXXgHIAddaARJB6QgBUIHs4wF+QezbAe9CAR0BbwIKAAHIAhBeASgCGUYBdYIiHwGkQiTgAX5CNqEBRQJVITwAATDAy0cBR8DN6AHUwNBfAUKA6IgBxYD6ewEkAQCqAXgBBycBkAEPwgGzgRJeAf6BJDkBIYE56wFowTnIAboBUJwBaMFfywHFgV/ZAaRBbIIB2cGZGAFjgZ9rAaRBn0kB2cGznAHUwb8gAUKBwssCFYHL2QESQdTJAfHB11wBX8HdigGHQekJAZuB6QgBPsHsyQFxge9IAVRB/ogB0MIBIQISwgedAarCCgQBkAIMhwF1ghBGAR8CFYcBMMIohQFdQjQEAePCNCABwsI2gQGSgkMiATNCRcIBeAJIQwGSgk6CAVcCaUIBfkJvgQGkQn7CAA=";
+             this._FOTO = "";
+             this._FIRMA = "";
+             this._BC2D = "";
+             this._HASHDLL = "189F883E546CD15C3FC83EFD3F95EDC7342";
+             return rtaProveedor;
+        }
+
+        /// <summary>
+        /// Always reports the device as not connected, so any caller that checks the device first
+        /// will not proceed with this provider.
+        /// </summary>
+        public override bool ValidarDispositivo()
+        {
+            return false;
+        }
+    }
+}

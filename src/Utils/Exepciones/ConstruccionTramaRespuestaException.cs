@@ -1,0 +1,21 @@
+using System;
+
+namespace JalnoLia.Utils.Exepciones
+{
+    public class ConstruccionTramaRespuestaException : Exception
+    {
+        public ConstruccionTramaRespuestaException()
+        {
+        }
+
+        public ConstruccionTramaRespuestaException(string message)
+            : base(message)
+        {
+        }
+
+        public ConstruccionTramaRespuestaException(string message, Exception inner)
+            : base(message, inner)
+        {
+        }
+    }
+}

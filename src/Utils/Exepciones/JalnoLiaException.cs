@@ -1,0 +1,21 @@
+using System;
+
+namespace JalnoLia.Utils.Exepciones
+{
+    public class JalnoLiaException : Exception
+    {
+        public JalnoLiaException()
+        {
+        }
+
+        public JalnoLiaException(string message)
+            : base(message)
+        {
+        }
+
+        public JalnoLiaException(string message, Exception inner)
+            : base(message, inner)
+        {
+        }
+    }
+}
