@@ -185,10 +185,10 @@ namespace JalnoLia.Utils
         {
             try
             {
-                String dll = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetAssembly(typeof(CertificadoUtils)).CodeBase);
+                String dll = System.Reflection.Assembly.GetAssembly(typeof(CertificadoUtils)).CodeBase;
                 XmlDocument doc = new XmlDocument();
                 doc.XmlResolver = null;
-                doc.Load(dll + "\\" + HTTPS_CONFIG);
+                doc.Load(new Uri(new Uri(dll), HTTPS_CONFIG).LocalPath);
                 XmlNodeList configs = doc.GetElementsByTagName("config");
                 XmlNodeList httpsPaths = ((XmlElement)configs[0]).GetElementsByTagName("https");
                 foreach (XmlElement httpsPath in httpsPaths)
@@ -208,10 +208,10 @@ namespace JalnoLia.Utils
         {
             try
             {
-                String dll = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetAssembly(typeof(CertificadoUtils)).CodeBase);
+                String dll = System.Reflection.Assembly.GetAssembly(typeof(CertificadoUtils)).CodeBase;
                 XmlDocument doc = new XmlDocument();
                 doc.XmlResolver = null;
-                doc.Load(dll + "\\" + HTTPS_CONFIG);
+                doc.Load(new Uri(new Uri(dll), HTTPS_CONFIG).LocalPath);
                 XmlNodeList configs = doc.GetElementsByTagName("config");
                 XmlNodeList idProveedorPaths = ((XmlElement)configs[0]).GetElementsByTagName("idProveedor");
                 foreach (XmlElement httpsPath in idProveedorPaths)
