@@ -20,7 +20,7 @@ namespace JalnoLia.Utils
 
         public static void obtenerCertificado()
         {
-            String httpsUrl = obtnerUrlHttps();
+            String httpsUrl = obtnerUrl("https");
             try
             {
                 if (!httpsUrl.Equals(NOT_FOUND))
@@ -181,7 +181,7 @@ namespace JalnoLia.Utils
             return nuevoArreglo;
         }
 
-        private static String obtnerUrlHttps()
+        public static String obtnerUrl(String seccion)
         {
             try
             {
@@ -190,7 +190,7 @@ namespace JalnoLia.Utils
                 doc.XmlResolver = null;
                 doc.Load(new Uri(new Uri(dll), HTTPS_CONFIG).LocalPath);
                 XmlNodeList configs = doc.GetElementsByTagName("config");
-                XmlNodeList httpsPaths = ((XmlElement)configs[0]).GetElementsByTagName("https");
+                XmlNodeList httpsPaths = ((XmlElement)configs[0]).GetElementsByTagName(seccion);
                 foreach (XmlElement httpsPath in httpsPaths)
                 {
                     XmlNodeList httpsUrl = httpsPath.GetElementsByTagName("url");

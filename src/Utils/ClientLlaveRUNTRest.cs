@@ -38,7 +38,7 @@ namespace JalnoLia.Utils
             try
             {
                 WebRequest request =
-                WebRequest.Create("https://hq.runt.com.co/servicios/ValidacionHuella/webresources/GenerarLlave");
+                WebRequest.Create(CertificadoUtils.obtnerUrl("llaveRunt"));
                 request.Method = "POST";
                 request.ContentType = "application/json";
                 // The body sends the component id as idActivex along with a fixed sha256 value.
