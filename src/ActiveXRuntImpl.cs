@@ -227,7 +227,7 @@ namespace JalnoLia
             Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(skey.ToString(), true);
             rk.DeleteSubKey("Control", false);
             Microsoft.Win32.RegistryKey inprocServer32 = rk.OpenSubKey("InprocServer32", true);
-            rk.DeleteSubKey("CodeBase", false);
+            inprocServer32.DeleteValue("CodeBase", false);
             rk.Close();
         }
 
