@@ -8,7 +8,7 @@ using JalnoLia.Utils.Exepciones;
 
 namespace JalnoLia
 {
-    [ComVisible(false)]
+    [ComVisible(true)]
     public interface ActiveXRunt : IObjectSafety
     {
         string Enrolar(string trama);

@@ -99,7 +99,7 @@ namespace JalnoLia
                 ClientLlaveRUNTRest client = new ClientLlaveRUNTRest();
                 LlaveRUNTResponse respuestaLLaveAES = client.obtenerLlaveAES(datosOriginales.tokenRunt);
 
-                if (!ReferenceEquals(datosOriginales, null))
+                if (!ReferenceEquals(datosOriginales, null) && JalnoLiaUtils.validarRespuestaLlaveRUNT(respuestaLLaveAES))
                 {
                     try
                     {
@@ -228,6 +228,7 @@ namespace JalnoLia
             rk.DeleteSubKey("Control", false);
             Microsoft.Win32.RegistryKey inprocServer32 = rk.OpenSubKey("InprocServer32", true);
             inprocServer32.DeleteValue("CodeBase", false);
+            inprocServer32.Close();
             rk.Close();
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Security;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
@@ -40,6 +41,16 @@ namespace JalnoLia.Tests
             Assert.Equal(mensaje, iso.GetString(descifrado.ToArray()));
         }
 
+        [Theory]
+        [InlineData("prueba.p12")]
+        [InlineData("prueba1024.p12")]
+        public void descifrarMensaje_devuelveElMensajeDeCifrarMensaje(string archivo)
+        {
+            CertificadoUtils.certificado = new X509Certificate2(Path.Combine(Configuracion.Carpeta, "datos", archivo), "prueba");
+            string mensaje = new string('a', 200) + "ñ";
+            Assert.Equal(mensaje, CertificadoUtils.descifrarMensaje(CertificadoUtils.cifrarMensaje(mensaje)));
+        }
+
         [Fact]
         public void verificarFirma_aceptaSoloElMensajeFirmado()
         {
@@ -54,8 +65,11 @@ namespace JalnoLia.Tests
         public void obtenerCertificado_servidorCerrado_lanzaCetificadoDigitalException()
         {
             Configuracion.escribir("<https><url>https://127.0.0.1:1/</url></https>");
+            var validacionAnterior = ServicePointManager.ServerCertificateValidationCallback;
             var error = Assert.Throws<CetificadoDigitalException>(() => CertificadoUtils.obtenerCertificado());
             Assert.Equal(MensajesError.ERROR_OBTENCION_CERTIFICADO, error.Message);
+            //La validacion global del proceso queda como estaba
+            Assert.Same(validacionAnterior, ServicePointManager.ServerCertificateValidationCallback);
         }
     }
 }

@@ -34,13 +34,22 @@ namespace JalnoLia.Tests
         }
 
         [Fact]
-        public void Enrolar_respondeLaCapturaCifradaConLaLlaveDelServicio()
+        public void Enrolar_respondeLaCapturaCifradaConLaLlaveDelServicio_yRechazaTokenVacio()
         {
             Configuracion.escribirConServicio("1");
             var control = new ActiveXRuntImpl();
             string trama = Convert.ToBase64String(iso.GetBytes("<Juan Pérez><firma><foto><huellas><token>"));
             Assert.Equal(new[] { "<1><Juan Pérez><firma><foto><huellas>", "template", "huella1", "huella2", "bc2d", "foto", "firma", host.getIPHost(), host.getMACHost() },
                 descifrarConServicio(control.Enrolar(trama)));
+            Assert.Equal(MensajesError.TRAMA_NO_VALIDA, control.Enrolar(Convert.ToBase64String(iso.GetBytes("<a><b><c><d><>"))));
+        }
+
+        [Fact]
+        public void CifradoAes_descifraElTextoConAcentos()
+        {
+            string llave = Convert.ToBase64String(new byte[32]);
+            var cifrador = new CifradoAes();
+            Assert.True(cifrador.verificarCifradoAES("Juan Pérez", cifrador.cifrar("Juan Pérez", llave), llave));
         }
 
         [Fact]

@@ -21,6 +21,7 @@ namespace JalnoLia.Utils
         public static void obtenerCertificado()
         {
             String httpsUrl = obtnerUrl("https");
+            RemoteCertificateValidationCallback validacionAnterior = ServicePointManager.ServerCertificateValidationCallback;
             try
             {
                 if (!httpsUrl.Equals(NOT_FOUND))
@@ -33,6 +34,10 @@ namespace JalnoLia.Utils
             catch (Exception e)
             {
                 throw new CetificadoDigitalException(MensajesError.ERROR_OBTENCION_CERTIFICADO, e);
+            }
+            finally
+            {
+                ServicePointManager.ServerCertificateValidationCallback = validacionAnterior;
             }
             if(httpsUrl.Equals(NOT_FOUND))
             {
@@ -59,10 +64,10 @@ namespace JalnoLia.Utils
         {
             try
             {
-                byte[] bytesMensajeCifrado = System.Text.Encoding.GetEncoding("ISO-8859-1").GetBytes(mensajeCifrado);
-                RSACryptoServiceProvider rsa = (RSACryptoServiceProvider)certificado.PublicKey.Key;
+                byte[] bytesMensajeCifrado = Convert.FromBase64String(mensajeCifrado);
+                RSACryptoServiceProvider rsa = (RSACryptoServiceProvider)certificado.PrivateKey;
                 byte[] bytesDesencriptados = obtenerBytesDesencriptados(bytesMensajeCifrado, rsa);
-                return Convert.ToBase64String(bytesDesencriptados);
+                return System.Text.Encoding.GetEncoding("ISO-8859-1").GetString(bytesDesencriptados);
             }
             catch (Exception exe)
             {
@@ -87,7 +92,8 @@ namespace JalnoLia.Utils
 
         private static byte[] obtenerBytesEncriptados(byte[] bytesMensaje, RSACryptoServiceProvider rsa ){
             int tamanoMensaje = bytesMensaje.Length;
-            int tamanoBloque = (int)(128);
+            //PKCS#1 v1.5 cifra hasta 11 bytes menos que el tamano de la llave por bloque
+            int tamanoBloque = (int)(rsa.KeySize / 8 - 11);
             int numSubPartes = tamanoMensaje / tamanoBloque;
             int byteRestantes = tamanoMensaje % tamanoBloque;
             int inicio = 0;
@@ -115,7 +121,7 @@ namespace JalnoLia.Utils
         private static byte[] obtenerBytesDesencriptados(byte[] bytesMensaje, RSACryptoServiceProvider rsa)
         {
             int tamanoMensaje = bytesMensaje.Length;
-            int tamanoBloque = (int)(128);
+            int tamanoBloque = (int)(rsa.KeySize / 8);
             int numSubPartes = tamanoMensaje / tamanoBloque;
             int byteRestantes = tamanoMensaje % tamanoBloque;
             int inicio = 0;

@@ -52,7 +52,7 @@ namespace JalnoLia.Utils
             var data = Convert.FromBase64String(encryptedText);
             var key = Convert.FromBase64String(b64key);
             var aesManaged = GetAesManaged(key);
-            var decryptedData = System.Text.Encoding.UTF8.GetString(decrypt(data, aesManaged));
+            var decryptedData = System.Text.Encoding.GetEncoding("ISO-8859-1").GetString(decrypt(data, aesManaged));
 
             return decryptedData;
         }

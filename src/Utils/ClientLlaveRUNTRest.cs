@@ -62,6 +62,7 @@ namespace JalnoLia.Utils
                     response.Close();
                     return result;
                 } 
+                response.Close();
                 return null;
             }
             catch (Exception)

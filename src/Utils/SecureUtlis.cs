@@ -29,6 +29,11 @@ namespace JalnoLia.Utils
             {
                 return "FAIL";
             }
+            finally
+            {
+                if (mensajePuntero != IntPtr.Zero)
+                    Marshal.ZeroFreeBSTR(mensajePuntero);
+            }
         }
 
         public static string getHashSHA1Assembly(Type type)
