@@ -1,7 +1,7 @@
 // Stand-in de los componentes de los lectores de huellas: no hay dispositivo, cada captura
 // devuelve valores fijos para que los proveedores de JalnoLia puedan correr.
 using System;
-using System.Runtime.InteropServices;
+using System.Net;
 using System.Security;
 
 namespace Dispositivos
@@ -31,7 +31,7 @@ namespace Dispositivos
             FOTO = "foto";
             FIRMA = "firma";
             BC2D = "bc2d";
-            return aSecure("<1>" + Marshal.PtrToStringBSTR(Marshal.SecureStringToBSTR(trama)));
+            return aSecure("<1>" + new NetworkCredential("", trama).Password);
         }
 
         public SecureString Autenticar_Ciudadano()
