@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using System.Security.Permissions;
 using JalnoLia.Proveedores;
 using JalnoLia.Utils;
-using JalnoLia.Utils.Exepciones;
+using JalnoLia.Utils.Excepciones;
 
 namespace JalnoLia
 {

@@ -1,6 +1,6 @@
 using JalnoLia.Proveedores;
 using JalnoLia.Utils;
-using JalnoLia.Utils.Exepciones;
+using JalnoLia.Utils.Excepciones;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;

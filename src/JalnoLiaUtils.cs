@@ -1,7 +1,7 @@
 using System;
 using JalnoLia.Proveedores;
 using JalnoLia.Utils;
-using JalnoLia.Utils.Exepciones;
+using JalnoLia.Utils.Excepciones;
 
 namespace JalnoLia
 {

@@ -8,7 +8,7 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using JalnoLia.Utils;
-using JalnoLia.Utils.Exepciones;
+using JalnoLia.Utils.Excepciones;
 using Xunit;
 
 namespace JalnoLia.Tests
@@ -62,11 +62,11 @@ namespace JalnoLia.Tests
         }
 
         [Fact]
-        public void obtenerCertificado_servidorCerrado_lanzaCetificadoDigitalException()
+        public void obtenerCertificado_servidorCerrado_lanzaCertificadoDigitalException()
         {
             Configuracion.escribir("<https><url>https://127.0.0.1:1/</url></https>");
             var validacionAnterior = ServicePointManager.ServerCertificateValidationCallback;
-            var error = Assert.Throws<CetificadoDigitalException>(() => CertificadoUtils.obtenerCertificado());
+            var error = Assert.Throws<CertificadoDigitalException>(() => CertificadoUtils.obtenerCertificado());
             Assert.Equal(MensajesError.ERROR_OBTENCION_CERTIFICADO, error.Message);
             //La validacion global del proceso queda como estaba
             Assert.Same(validacionAnterior, ServicePointManager.ServerCertificateValidationCallback);

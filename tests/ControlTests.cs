@@ -5,7 +5,7 @@ using System.Security.Cryptography;
 using System.Text;
 using JalnoLia.Proveedores;
 using JalnoLia.Utils;
-using JalnoLia.Utils.Exepciones;
+using JalnoLia.Utils.Excepciones;
 using Xunit;
 
 namespace JalnoLia.Tests

@@ -32,9 +32,9 @@ namespace JalnoLia.Proveedores
 
         public override string Enrolar(string trama)
         {
-            // The frame goes in, and the response comes back, through SecureUtlis conversions; the
+            // The frame goes in, and the response comes back, through SecureUtils conversions; the
             // capture fields are read only after the call returns.
-            string rtaProveedor = SecureUtlis.FromSecure(homini.Enrolar(SecureUtlis.ToSecure(trama)));
+            string rtaProveedor = SecureUtils.FromSecure(homini.Enrolar(SecureUtils.ToSecure(trama)));
             _Huella1 = homini.Huella1;
             _Huella2 = homini.Huella2;
             _Template = homini.Template;
@@ -43,15 +43,15 @@ namespace JalnoLia.Proveedores
             _BC2D = homini.BC2D;
             // Hash of the assembly that defines the component's runtime type, sent so the receiver
             // can identify the provider library used.
-            _HASHDLL = SecureUtlis.getHashSHA1Assembly(homini.GetType());
+            _HASHDLL = SecureUtils.getHashSHA1Assembly(homini.GetType());
             return rtaProveedor;
         }
 
         public override string Autenticar_Ciudadano()
         {
-            string rtaProveedor = SecureUtlis.FromSecure(homini.Autenticar_Ciudadano());
+            string rtaProveedor = SecureUtils.FromSecure(homini.Autenticar_Ciudadano());
             _Template = homini.Template;
-            _HASHDLL = SecureUtlis.getHashSHA1Assembly(homini.GetType());
+            _HASHDLL = SecureUtils.getHashSHA1Assembly(homini.GetType());
             return rtaProveedor;
         }
 

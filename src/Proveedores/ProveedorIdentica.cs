@@ -21,22 +21,22 @@ namespace JalnoLia.Proveedores
 
         public override string Enrolar(string trama)
         {
-            String respuestaEnrolar = JalnoLia.Utils.SecureUtlis.FromSecure(identica.Enrolar(JalnoLia.Utils.SecureUtlis.ToSecure(trama)));
+            String respuestaEnrolar = JalnoLia.Utils.SecureUtils.FromSecure(identica.Enrolar(JalnoLia.Utils.SecureUtils.ToSecure(trama)));
             _Huella1 = identica.Huella1;
             _Huella2 = identica.Huella2;
             _Template = identica.Template;
             _FOTO = identica.FOTO;
             _FIRMA = identica.FIRMA;
             _BC2D = identica.BC2D;
-            _HASHDLL = Utils.SecureUtlis.getHashSHA1Assembly(identica.GetType());
+            _HASHDLL = Utils.SecureUtils.getHashSHA1Assembly(identica.GetType());
             return respuestaEnrolar;
         }
 
         public override string Autenticar_Ciudadano()
         {
-            String respuestaAutenticar = JalnoLia.Utils.SecureUtlis.FromSecure(identica.Autenticar_Ciudadano());
+            String respuestaAutenticar = JalnoLia.Utils.SecureUtils.FromSecure(identica.Autenticar_Ciudadano());
             _Template = identica.Template;
-            _HASHDLL = Utils.SecureUtlis.getHashSHA1Assembly(identica.GetType());
+            _HASHDLL = Utils.SecureUtils.getHashSHA1Assembly(identica.GetType());
             return respuestaAutenticar;
         }
 

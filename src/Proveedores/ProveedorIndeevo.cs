@@ -20,22 +20,22 @@ namespace JalnoLia.Proveedores
 
         public override string Enrolar(string trama)
         {
-            String respuestaEnrolar = Utils.SecureUtlis.FromSecure(indeevo.Enrolar(Utils.SecureUtlis.ToSecure(trama)));
+            String respuestaEnrolar = Utils.SecureUtils.FromSecure(indeevo.Enrolar(Utils.SecureUtils.ToSecure(trama)));
             _Huella1 = indeevo.Huella1;
             _Huella2 = indeevo.Huella2;
             _Template = indeevo.Template;
             _FOTO = indeevo.FOTO;
             _FIRMA = indeevo.FIRMA;
             _BC2D = indeevo.BC2D;
-            _HASHDLL = Utils.SecureUtlis.getHashSHA1Assembly(indeevo.GetType());
+            _HASHDLL = Utils.SecureUtils.getHashSHA1Assembly(indeevo.GetType());
             return respuestaEnrolar;
         }
 
         public override string Autenticar_Ciudadano()
         {
-            String respuestaAutenticar = Utils.SecureUtlis.FromSecure(indeevo.Autenticar_Ciudadano());
+            String respuestaAutenticar = Utils.SecureUtils.FromSecure(indeevo.Autenticar_Ciudadano());
             _Template = indeevo.Template;
-            _HASHDLL = Utils.SecureUtlis.getHashSHA1Assembly(indeevo.GetType());
+            _HASHDLL = Utils.SecureUtils.getHashSHA1Assembly(indeevo.GetType());
             return respuestaAutenticar;
         }
 

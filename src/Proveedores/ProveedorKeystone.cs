@@ -21,22 +21,22 @@ namespace JalnoLia.Proveedores
 
         public override string Enrolar(string trama)
         {
-            String respuestaEnrolar = Utils.SecureUtlis.FromSecure(keystone.Enrolar(Utils.SecureUtlis.ToSecure(trama)));
+            String respuestaEnrolar = Utils.SecureUtils.FromSecure(keystone.Enrolar(Utils.SecureUtils.ToSecure(trama)));
             _Huella1 = keystone.Huella1;
             _Huella2 = keystone.Huella2;
             _Template = keystone.Template;
             _FOTO = keystone.FOTO;
             _FIRMA = keystone.FIRMA;
             _BC2D = keystone.BC2D;
-            _HASHDLL = Utils.SecureUtlis.getHashSHA1Assembly(keystone.GetType());
+            _HASHDLL = Utils.SecureUtils.getHashSHA1Assembly(keystone.GetType());
             return respuestaEnrolar;
         }
 
         public override string Autenticar_Ciudadano()
         {
-            String respuestaAutenticar = Utils.SecureUtlis.FromSecure(keystone.Autenticar_Ciudadano());
+            String respuestaAutenticar = Utils.SecureUtils.FromSecure(keystone.Autenticar_Ciudadano());
             _Template = keystone.Template;
-            _HASHDLL = Utils.SecureUtlis.getHashSHA1Assembly(keystone.GetType());
+            _HASHDLL = Utils.SecureUtils.getHashSHA1Assembly(keystone.GetType());
             return respuestaAutenticar;
         }
 

@@ -1,4 +1,4 @@
-using JalnoLia.Utils.Exepciones;
+using JalnoLia.Utils.Excepciones;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,7 +33,7 @@ namespace JalnoLia.Utils
             }
             catch (Exception e)
             {
-                throw new CetificadoDigitalException(MensajesError.ERROR_OBTENCION_CERTIFICADO, e);
+                throw new CertificadoDigitalException(MensajesError.ERROR_OBTENCION_CERTIFICADO, e);
             }
             finally
             {
@@ -41,7 +41,7 @@ namespace JalnoLia.Utils
             }
             if(httpsUrl.Equals(NOT_FOUND))
             {
-                throw new CetificadoDigitalException(MensajesError.ERROR_OBTENCION_HTTPS_CONFIG);
+                throw new CertificadoDigitalException(MensajesError.ERROR_OBTENCION_HTTPS_CONFIG);
             }
         }
 
@@ -56,7 +56,7 @@ namespace JalnoLia.Utils
             }
             catch (Exception exe)
             {
-                throw new CetificadoDigitalException(MensajesError.ERROR_CIFRANDO_MENSAJE, exe);
+                throw new CertificadoDigitalException(MensajesError.ERROR_CIFRANDO_MENSAJE, exe);
             }
         }
 
@@ -71,7 +71,7 @@ namespace JalnoLia.Utils
             }
             catch (Exception exe)
             {
-                throw new CetificadoDigitalException(MensajesError.ERROR_CIFRANDO_MENSAJE, exe);
+                throw new CertificadoDigitalException(MensajesError.ERROR_CIFRANDO_MENSAJE, exe);
             }
         }
 
@@ -86,7 +86,7 @@ namespace JalnoLia.Utils
             }
             catch (Exception exe)
             {
-                throw new CetificadoDigitalException(MensajesError.ERROR_VALIDACION_FIRMA, exe);
+                throw new CertificadoDigitalException(MensajesError.ERROR_VALIDACION_FIRMA, exe);
             }
         }
 
@@ -205,7 +205,7 @@ namespace JalnoLia.Utils
             }
             catch (Exception e)
             {
-                throw new CetificadoDigitalException(MensajesError.ERROR_OBTENCION_HTTPS_CONFIG + " : " + e.Message, e);
+                throw new CertificadoDigitalException(MensajesError.ERROR_OBTENCION_HTTPS_CONFIG + " : " + e.Message, e);
             }
             return NOT_FOUND;
         }
@@ -228,7 +228,7 @@ namespace JalnoLia.Utils
             }
             catch (Exception e)
             {
-                throw new CetificadoDigitalException(MensajesError.ERROR_OBTENCION_IDPROVEEDOR_CONFIG + " : " + e.Message, e);
+                throw new CertificadoDigitalException(MensajesError.ERROR_OBTENCION_IDPROVEEDOR_CONFIG + " : " + e.Message, e);
             }
             return NOT_FOUND;
         }

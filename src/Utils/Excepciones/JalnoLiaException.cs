@@ -1,6 +1,6 @@
 using System;
 
-namespace JalnoLia.Utils.Exepciones
+namespace JalnoLia.Utils.Excepciones
 {
     public class JalnoLiaException : Exception
     {

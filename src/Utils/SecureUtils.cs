@@ -7,7 +7,7 @@ using System.Text;
 
 namespace JalnoLia.Utils
 {
-    public class SecureUtlis
+    public class SecureUtils
     {
         public static SecureString ToSecure(String mensaje)
         {
