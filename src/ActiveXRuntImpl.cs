@@ -24,7 +24,7 @@ namespace JalnoLia
             try
             {
                 //Nuevo metodo: proveedor seleccionado a partir del id propuesto en el archivo https-config.xml
-                int IDPROPUESTO = System.Convert.ToInt32(CertificadoUtils.obtnerIdProveedor());
+                int IDPROPUESTO = System.Convert.ToInt32(CertificadoUtils.obtenerIdProveedor());
 
                 List<Proveedor> listaProveedores = new List<Proveedor>();
                 switch (IDPROPUESTO)

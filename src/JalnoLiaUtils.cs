@@ -65,7 +65,7 @@ namespace JalnoLia
                 hashDLLProveedor = HASHDLL ,
                 IP = hostUtils.getIPHost(),
                 MAC = hostUtils.getMACHost(),
-                nombreHost = hostUtils.getNombeHost()
+                nombreHost = hostUtils.getNombreHost()
             };
             //Se genera la trama para encriptar
             var tramaEncriptar = datosTramaEnrolamiento.generarTramaEnrolamiento();
@@ -106,7 +106,7 @@ namespace JalnoLia
                 hashDLLProveedor = HASHDLL,
                 IP = hostUtils.getIPHost(),
                 MAC = hostUtils.getMACHost(),
-                nombreHost = hostUtils.getNombeHost()
+                nombreHost = hostUtils.getNombreHost()
             };
             //Se genera la trama para encriptar
             var tramaEncriptar = datosTramaAutenticacion.generarTramaAutenticacion();

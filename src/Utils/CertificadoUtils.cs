@@ -20,7 +20,7 @@ namespace JalnoLia.Utils
 
         public static void obtenerCertificado()
         {
-            String httpsUrl = obtnerUrl("https");
+            String httpsUrl = obtenerUrl("https");
             RemoteCertificateValidationCallback validacionAnterior = ServicePointManager.ServerCertificateValidationCallback;
             try
             {
@@ -187,7 +187,7 @@ namespace JalnoLia.Utils
             return nuevoArreglo;
         }
 
-        public static String obtnerUrl(String seccion)
+        public static String obtenerUrl(String seccion)
         {
             try
             {
@@ -196,11 +196,11 @@ namespace JalnoLia.Utils
                 doc.XmlResolver = null;
                 doc.Load(new Uri(new Uri(dll), HTTPS_CONFIG).LocalPath);
                 XmlNodeList configs = doc.GetElementsByTagName("config");
-                XmlNodeList httpsPaths = ((XmlElement)configs[0]).GetElementsByTagName(seccion);
-                foreach (XmlElement httpsPath in httpsPaths)
+                XmlNodeList seccionPaths = ((XmlElement)configs[0]).GetElementsByTagName(seccion);
+                foreach (XmlElement seccionPath in seccionPaths)
                 {
-                    XmlNodeList httpsUrl = httpsPath.GetElementsByTagName("url");
-                    return httpsUrl[0].InnerText;
+                    XmlNodeList url = seccionPath.GetElementsByTagName("url");
+                    return url[0].InnerText;
                 }
             }
             catch (Exception e)
@@ -210,7 +210,7 @@ namespace JalnoLia.Utils
             return NOT_FOUND;
         }
 
-        public static String obtnerIdProveedor()
+        public static String obtenerIdProveedor()
         {
             try
             {
@@ -220,9 +220,9 @@ namespace JalnoLia.Utils
                 doc.Load(new Uri(new Uri(dll), HTTPS_CONFIG).LocalPath);
                 XmlNodeList configs = doc.GetElementsByTagName("config");
                 XmlNodeList idProveedorPaths = ((XmlElement)configs[0]).GetElementsByTagName("idProveedor");
-                foreach (XmlElement httpsPath in idProveedorPaths)
+                foreach (XmlElement idProveedorPath in idProveedorPaths)
                 {
-                    XmlNodeList id = httpsPath.GetElementsByTagName("id");
+                    XmlNodeList id = idProveedorPath.GetElementsByTagName("id");
                     return id[0].InnerText;
                 }
             }

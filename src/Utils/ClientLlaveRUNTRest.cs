@@ -38,7 +38,7 @@ namespace JalnoLia.Utils
             try
             {
                 WebRequest request =
-                WebRequest.Create(CertificadoUtils.obtnerUrl("llaveRunt"));
+                WebRequest.Create(CertificadoUtils.obtenerUrl("llaveRunt"));
                 request.Method = "POST";
                 request.ContentType = "application/json";
                 // The body sends the component id as idActivex along with a fixed sha256 value.

@@ -38,7 +38,7 @@ namespace JalnoLia.Utils
 
         }
 
-        public String getNombeHost()
+        public String getNombreHost()
         {
             return nombrePC;
         }

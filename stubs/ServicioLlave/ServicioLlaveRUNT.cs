@@ -25,7 +25,7 @@ namespace ServicioLlave
 
         static void Main(string[] args)
         {
-            String url = args.Length > 0 ? args[0] : CertificadoUtils.obtnerUrl("llaveRunt");
+            String url = args.Length > 0 ? args[0] : CertificadoUtils.obtenerUrl("llaveRunt");
             new ServicioLlaveRUNT().iniciar(url);
             Console.WriteLine("Servicio de llaves escuchando en " + url);
             Thread.Sleep(Timeout.Infinite);
