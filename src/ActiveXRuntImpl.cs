@@ -2,7 +2,6 @@ using JalnoLia.Proveedores;
 using JalnoLia.Utils;
 using JalnoLia.Utils.Excepciones;
 using System;
-using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Text;
 
@@ -26,7 +25,6 @@ namespace JalnoLia
                 //Nuevo metodo: proveedor seleccionado a partir del id propuesto en el archivo https-config.xml
                 int IDPROPUESTO = System.Convert.ToInt32(CertificadoUtils.obtenerIdProveedor());
 
-                List<Proveedor> listaProveedores = new List<Proveedor>();
                 switch (IDPROPUESTO)
                 {
                     case 1:
@@ -35,7 +33,6 @@ namespace JalnoLia
                             ProveedorIdentica identica = new ProveedorIdentica();
                             if (identica.ValidarDispositivo())
                             {
-                                listaProveedores.Add(identica);
                                 this.proveedor = identica;
                                 break;
                             }
@@ -48,7 +45,6 @@ namespace JalnoLia
                             ProveedorHomini homini = new ProveedorHomini();
                             if (homini.ValidarDispositivo())
                             {
-                                listaProveedores.Add(homini);
                                 this.proveedor = homini;
                                 break;
                             }
@@ -61,7 +57,6 @@ namespace JalnoLia
                             ProveedorIndeevo indeevo = new ProveedorIndeevo();
                             if (indeevo.ValidarDispositivo())
                             {
-                                listaProveedores.Add(indeevo);
                                 this.proveedor = indeevo;
                                 break;
                             }
@@ -74,7 +69,6 @@ namespace JalnoLia
                             ProveedorKeystone keystone = new ProveedorKeystone();
                             if (keystone.ValidarDispositivo())
                             {
-                                listaProveedores.Add(keystone);
                                 this.proveedor = keystone;
                                 break;
                             }
@@ -103,20 +97,17 @@ namespace JalnoLia
                 {
                     try
                     {
-                        string respuestaEnrolamiento = JalnoLiaUtils.construirRespuestaEnrolamiento(this.proveedor, datosOriginales, respuestaLLaveAES);
-                        return respuestaEnrolamiento;
+                        return JalnoLiaUtils.construirRespuestaEnrolamiento(this.proveedor, datosOriginales, respuestaLLaveAES);
                     }
-                    catch (JalnoLiaException are)
+                    catch (JalnoLiaException e)
                     {
-                        string mensajeExepcion = are.Message;
-                        this.exepcion = mensajeExepcion;
-                        return mensajeExepcion;
+                        this.exepcion = e.Message;
+                        return this.exepcion;
                     }
                 }
                 else
                 {
-                    string mensajeTramaNovalida = MensajesError.TRAMA_NO_VALIDA;
-                    return mensajeTramaNovalida;
+                    return MensajesError.TRAMA_NO_VALIDA;
                 }
             }
             catch(Exception e)
@@ -137,20 +128,17 @@ namespace JalnoLia
                 {
                     try
                     {
-                        string respuestaAutentiacion = JalnoLiaUtils.construirRespuestaAutenticacion(this.proveedor, respuestaLLaveAES);
-                        return respuestaAutentiacion;
+                        return JalnoLiaUtils.construirRespuestaAutenticacion(this.proveedor, respuestaLLaveAES);
                     }
-                    catch (JalnoLiaException are)
+                    catch (JalnoLiaException e)
                     {
-                        string mensajeExepcion = are.Message;
-                        this.exepcion = mensajeExepcion;
-                        return mensajeExepcion;
+                        this.exepcion = e.Message;
+                        return this.exepcion;
                     }
                 }
                 else
                 {
-                    string mensajeTramaNovalida = MensajesError.TRAMA_NO_VALIDA;
-                    return mensajeTramaNovalida;
+                    return MensajesError.TRAMA_NO_VALIDA;
                 }
             }
             catch (Exception e)
@@ -179,15 +167,13 @@ namespace JalnoLia
                              out int pdwSupportedOptions, out int pdwEnabledOptions)
         {
 
-            int Rslt = S_OK;
-
             //setup the options that we support
             pdwSupportedOptions = INTERFACESAFE_FOR_UNTRUSTED_CALLER | INTERFACESAFE_FOR_UNTRUSTED_DATA;
 
             //setup the options that are set
             pdwEnabledOptions = INTERFACESAFE_FOR_UNTRUSTED_CALLER | INTERFACESAFE_FOR_UNTRUSTED_DATA;
 
-            return Rslt;
+            return S_OK;
 
         }
 
@@ -198,9 +184,7 @@ namespace JalnoLia
         // this is done in the renerated code.
         public int SetInterfaceSafetyOptions(ref Guid riid, int dwOptionSetMask, int dwEnabledOptions)
         {
-            int Rslt = S_OK;
-
-            return Rslt;
+            return S_OK;
         }
 
 

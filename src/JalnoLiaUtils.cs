@@ -79,7 +79,7 @@ namespace JalnoLia
 
             //Se arma la trama 
 
-            var respuestaAuxAes = llaveRUNT.id + "|" + tramaEncriptada;
+            var respuestaAuxAes = llaveRUNT.id + Constantes.PIPE + tramaEncriptada;
             // Output is Base64 of "id|ciphertext", e.g. id 42 gives "42|<ciphertext>" before
             // encoding, so the receiver can tell which key to decrypt with.
             return ConvertUtils.encodeBase64(respuestaAuxAes);
@@ -117,7 +117,7 @@ namespace JalnoLia
             var tramaEncriptada = cifrador.cifrar(tramaEncriptar, llaveAes);
 
             //Se arma la trama 
-            var respuestaAuxAes = llaveRUNT.id + "|" + tramaEncriptada;
+            var respuestaAuxAes = llaveRUNT.id + Constantes.PIPE + tramaEncriptada;
             return ConvertUtils.encodeBase64(respuestaAuxAes);
         }
 

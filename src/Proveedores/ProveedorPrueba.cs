@@ -18,10 +18,9 @@ namespace JalnoLia.Proveedores
         /// </summary>
         public override string Enrolar(string trama)
         {
-             string rtaProveedor = @"";
              // The second character of this response is what validarRespuestaCancelada reads; it
              // must stay something other than "0" or every test enrolment is treated as cancelled.
-             rtaProveedor ="<1><10000000001><Juan><Carlos><Perez><Gomez><1988/11/19><M><A+>" + "<1><7><2011/10/25>" +
+             string rtaProveedor = "<1><10000000001><Juan><Carlos><Perez><Gomez><1988/11/19><M><A+>" + "<1><7><2011/10/25>" +
                           "<SERIALA23275A8F782F11E5DED72E9A51309A3>" +
                           "<28F733E856B815D7395FBBF2BC548FBF7EF38B5>" +
                           "<28F733E856B815D7395FBBF2BC548FBF7EF38B5>" +
@@ -50,8 +49,7 @@ namespace JalnoLia.Proveedores
         /// </summary>
         public override string Autenticar_Ciudadano()
         {
-             string rtaProveedor = @"";
-             rtaProveedor = "<1><1><7><2011/10/21>"+
+             string rtaProveedor = "<1><1><7><2011/10/21>"+
                             "<SERIALA23275A8F782F11E5DED72E9A51309A3>" +
                             "<F99B508A23275A8F782F11E5DED72E9A51309A3>" +
                             "<189F883E546CD15C3FC83EFD3F95EDC7342>"+

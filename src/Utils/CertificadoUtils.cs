@@ -28,7 +28,7 @@ namespace JalnoLia.Utils
                 {
                     ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(RemoteCertificateValidationCB);
                     WebClient client = new WebClient();
-                    String docText = client.DownloadString(httpsUrl);
+                    client.DownloadString(httpsUrl);
                 }
             }
             catch (Exception e)
@@ -93,7 +93,7 @@ namespace JalnoLia.Utils
         private static byte[] obtenerBytesEncriptados(byte[] bytesMensaje, RSACryptoServiceProvider rsa ){
             int tamanoMensaje = bytesMensaje.Length;
             //PKCS#1 v1.5 cifra hasta 11 bytes menos que el tamano de la llave por bloque
-            int tamanoBloque = (int)(rsa.KeySize / 8 - 11);
+            int tamanoBloque = rsa.KeySize / 8 - 11;
             int numSubPartes = tamanoMensaje / tamanoBloque;
             int byteRestantes = tamanoMensaje % tamanoBloque;
             int inicio = 0;
@@ -121,7 +121,7 @@ namespace JalnoLia.Utils
         private static byte[] obtenerBytesDesencriptados(byte[] bytesMensaje, RSACryptoServiceProvider rsa)
         {
             int tamanoMensaje = bytesMensaje.Length;
-            int tamanoBloque = (int)(rsa.KeySize / 8);
+            int tamanoBloque = rsa.KeySize / 8;
             int numSubPartes = tamanoMensaje / tamanoBloque;
             int byteRestantes = tamanoMensaje % tamanoBloque;
             int inicio = 0;
@@ -131,7 +131,6 @@ namespace JalnoLia.Utils
             int i;
             for (i = 0; i < numSubPartes; i++)
             {
-                aux = null;
                 aux = rsa.Decrypt(extraerArreglo(bytesMensaje, inicio, fin), false);
                 listaDesencriptados.Add(aux);
                 inicio = fin;
@@ -140,7 +139,6 @@ namespace JalnoLia.Utils
             if (byteRestantes > 0)
             {
                 fin = inicio + byteRestantes;
-                aux = null;
                 aux = rsa.Decrypt(extraerArreglo(bytesMensaje, inicio, fin), false);
                 listaDesencriptados.Add(aux);
             }
@@ -149,7 +147,6 @@ namespace JalnoLia.Utils
 
         public static bool RemoteCertificateValidationCB(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
         {
-            string certificateIssuer = certificate.Issuer.ToString();
             if (sslPolicyErrors != SslPolicyErrors.None)
             {
                 return false;

@@ -42,9 +42,7 @@ namespace JalnoLia.Utils
             var data = ConvertUtils.stringToByte(plainText);
             var key = ConvertUtils.stringToByte(ConvertUtils.decodeBase64(b64key));
             var aesManaged = GetAesManaged(key);
-            var encryptedData = Convert.ToBase64String(encrypt(data, aesManaged));
-
-            return encryptedData;
+            return Convert.ToBase64String(encrypt(data, aesManaged));
         }
 
         public string descifrar(String encryptedText, String b64key)
@@ -52,9 +50,7 @@ namespace JalnoLia.Utils
             var data = Convert.FromBase64String(encryptedText);
             var key = Convert.FromBase64String(b64key);
             var aesManaged = GetAesManaged(key);
-            var decryptedData = System.Text.Encoding.GetEncoding("ISO-8859-1").GetString(decrypt(data, aesManaged));
-
-            return decryptedData;
+            return System.Text.Encoding.GetEncoding("ISO-8859-1").GetString(decrypt(data, aesManaged));
         }
 
         public Boolean verificarCifradoAES(String mensajePlano, String mensajeCifrado, String llaveAes)

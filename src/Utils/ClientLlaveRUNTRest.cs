@@ -55,8 +55,7 @@ namespace JalnoLia.Utils
                     StreamReader reader = new StreamReader(dataStream);
                     DataContractJsonSerializer obj = new DataContractJsonSerializer(typeof(LlaveRUNTResponse));
                     // The serializer reads the raw response stream, so the reader is only closed.
-                    Object jsonResonse = obj.ReadObject(dataStream);
-                    LlaveRUNTResponse result = jsonResonse as LlaveRUNTResponse;
+                    LlaveRUNTResponse result = obj.ReadObject(dataStream) as LlaveRUNTResponse;
                     reader.Close();
                     dataStream.Close();
                     response.Close();
