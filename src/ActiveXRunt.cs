@@ -12,7 +12,7 @@ namespace JalnoLia
     public interface ActiveXRunt : IObjectSafety
     {
         string Enrolar(string trama);
-        string Autenticar_Ciudadano(string trama);
+        string Autenticar_Ciudadano(string tokenRunt);
 
         string Exepcion { get; }
     }
